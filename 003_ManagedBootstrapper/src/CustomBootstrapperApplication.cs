@@ -1,3 +1,5 @@
+[assembly: Microsoft.Tools.WindowsInstallerXml.Bootstrapper.BootstrapperApplication(typeof(ManagedBootstrapper.CustomBootstrapperApplication))]
+
 namespace ManagedBootstrapper
 {
     using System;

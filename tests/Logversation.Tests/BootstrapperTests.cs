@@ -1,0 +1,50 @@
+namespace Logversation.Tests
+{
+    using System;
+    using System.Diagnostics;
+    using System.IO;
+    using Xunit;
+
+    /// <summary>
+    /// Runs the bootstrapper application through the Burn stand-in, which creates it with the real
+    /// BootstrapperApplicationFactory. Only the paths that show no message box are run here.
+    /// </summary>
+    public class BootstrapperTests
+    {
+        private static int RunBurn(string stateFilePath, string language, out string output)
+        {
+            var startInfo = new ProcessStartInfo("mono", string.Format("\"{0}\" \"{1}\"", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Burn.exe"), stateFilePath))
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            };
+            startInfo.EnvironmentVariables.Remove("LC_ALL");
+            startInfo.EnvironmentVariables["LANG"] = language;
+            using (Process burn = Process.Start(startInfo))
+            {
+                output = burn.StandardOutput.ReadToEnd();
+                Assert.True(burn.WaitForExit(60000));
+                return burn.ExitCode;
+            }
+        }
+
+        [Fact]
+        public void AbsentPackageIsInstalled()
+        {
+            string stateFilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+
+            Assert.Equal(0, RunBurn(stateFilePath, "en_US.UTF-8", out var output));
+            Assert.Contains("Planned Install: status 0", output);
+            Assert.Contains("SetVariableString TRANSFORMS = \"\"", output);
+            Assert.Equal("LogversationInstaller", File.ReadAllText(stateFilePath));
+        }
+
+        [Fact]
+        public void JapaneseUserInterfaceAppliesTheJapaneseTransform()
+        {
+            RunBurn(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()), "ja_JP.UTF-8", out var output);
+
+            Assert.Contains("SetVariableString TRANSFORMS = \":ja-JP.mst\"", output);
+        }
+    }
+}
