@@ -471,6 +471,7 @@ namespace Logversation.ViewModels
                     if (new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day) > startedDay)
                     {
                         usedTime = 0;
+                        startedDay = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
                     }
                     lock (RecognizerLock)
                     {
