@@ -1,8 +1,12 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows;
+using LogversationInformation.Information;
+using SQLiteOperator.Information;
+using SQLiteOperator.Operator;
 
 namespace Logversation
 {
@@ -78,6 +82,13 @@ namespace Logversation
         {
             Logger.Info("Start Logversation.");
             ShutdownCurrentApplicationAndShowApplicationExistingAlready();
+            // The first start sets up the store of the used time.
+            if (!File.Exists(DatabaseInformation.DatabasePath))
+            {
+                Directory.CreateDirectory(ApplicationInformation.EnvironmentFolderPath);
+                CommonTableOperator.CreateCommonTable();
+                UsedTimeOfLogversationOperator.SetLastTimeAndLimitedTime(0);
+            }
         }
 
         // すでにアプリケーション起動済みであった場合、

@@ -4,6 +4,7 @@ namespace Logversation.Tests
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
+    using System.Threading.Tasks;
     using Logversation.SpeechToText;
     using Xunit;
 
@@ -25,7 +26,7 @@ namespace Logversation.Tests
         }
 
         [Fact]
-        public void WithKeyFileRecognitionEndsAfterStopWithFinalTranscripts()
+        public async Task WithKeyFileRecognitionEndsAfterStopWithFinalTranscripts()
         {
             string keyFile = Path.GetTempFileName();
             Environment.SetEnvironmentVariable("GOOGLE_APPLICATION_CREDENTIALS", keyFile);
@@ -44,8 +45,8 @@ namespace Logversation.Tests
             Assert.Equal(RealTimeSpeechToText.Error.NoProblem, recognizer.SpeakerError);
             Assert.False(recognition.IsCompleted);
 
-            recognizer.StopStreamingRecognitionSpeechAsync().Wait();
-            Assert.True(recognition.Wait(10000));
+            await recognizer.StopStreamingRecognitionSpeechAsync();
+            Assert.Same(recognition, await Task.WhenAny(recognition, Task.Delay(10000)));
             Assert.Equal(new[] { "Microphone", "Speaker" }, finished.ToArray().OrderBy(device => device));
             File.Delete(keyFile);
         }

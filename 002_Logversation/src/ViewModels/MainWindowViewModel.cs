@@ -520,6 +520,14 @@ namespace Logversation.ViewModels
         /// </summary>
         private async void OnStoppingRecognition()
         {
+            await StopRecognitionAsync();
+        }
+
+        /// <summary>
+        /// Stops the recognition, writes the used time and keeps the unfinished text in the log.
+        /// </summary>
+        private async Task StopRecognitionAsync()
+        {
             if (IsRunningRecognition)
             {
                 Logger.Info("Begin stopping the real time speech.");
@@ -608,12 +616,17 @@ namespace Logversation.ViewModels
         }
 
         /// <summary>
-        /// Closing the window stops recognition. Closing is not cancelled and the stop is not
-        /// awaited, so the used time may not be written.
+        /// Closing the window during recognition cancels that close, waits for the stop that
+        /// writes the used time, then closes the window.
         /// </summary>
-        protected override void OnClosingWindow(CancelEventArgs e)
+        protected override async void OnClosingWindow(CancelEventArgs e)
         {
-            OnStoppingRecognition();
+            if (IsRunningRecognition)
+            {
+                e.Cancel = true;
+                await StopRecognitionAsync();
+                Application.Current.MainWindow.Close();
+            }
         }
 
         #endregion Command
