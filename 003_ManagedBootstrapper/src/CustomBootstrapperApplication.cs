@@ -66,7 +66,7 @@ namespace ManagedBootstrapper
             if (e.PackageId == "LogversationInstaller")
             {
                 // 本アプリケーションの Logversation Orchestrator がインストールされていない場合
-                if (e.State == PackageState.Absent)
+                if (e.State != PackageState.Present)
                 {
                     // 本アプリケーションをインストール
                     Engine.Plan(LaunchAction.Install);
@@ -110,7 +110,7 @@ namespace ManagedBootstrapper
             else
             {
                 // アプリケーションを終了
-                Engine.Quit(0);
+                Engine.Quit(e.Status);
             }
         }
 
@@ -128,9 +128,9 @@ namespace ManagedBootstrapper
                 if (e.Status < 0)
                 {
                     // A negative Status is a failure HRESULT, matching the Status >= 0 success
-                    // test in OnPlanComplete. Only the uninstall path reports a result here; an
-                    // install that fails still reaches Engine.Quit(0) with no message, and the
-                    // exit code is 0 either way.
+                    // test in OnPlanComplete. Only the uninstall path shows a message here, as an
+                    // install runs the package's own UI, which TRANSFORMS localizes; either way the
+                    // status becomes the exit code.
                     MessageBox.Show(Properties.Resources.OccursErrorOnUninstallation, Properties.Resources.SetupTitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
                 }
                 // アンインストールに成功した場合
@@ -146,7 +146,7 @@ namespace ManagedBootstrapper
             }
 
             // アプリケーションを終了
-            Engine.Quit(0);
+            Engine.Quit(e.Status);
         }
     }
 }

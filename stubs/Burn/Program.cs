@@ -10,8 +10,8 @@ namespace Burn
     public static class Program
     {
         /// <summary>
-        /// Usage: Burn.exe STATE_FILE. The state file records whether LogversationInstaller is
-        /// installed. The exit code is the one passed to Quit.
+        /// Usage: Burn.exe STATE_FILE. The state file holds the PackageState of LogversationInstaller,
+        /// Absent when it is missing or holds no state. The exit code is the one passed to Quit.
         /// </summary>
         public static int Main(string[] args)
         {

@@ -1,6 +1,6 @@
 // Stands in for WiX Burn's engine: it keeps string variables, detects, plans and applies the one
-// package LogversationInstaller on a state file, and prints each call it gets. Like Burn, it answers
-// on its own thread, the one that calls Run.
+// package LogversationInstaller on a state file that holds the package's state, and prints each
+// call it gets. Like Burn, it answers on its own thread, the one that calls Run.
 namespace Burn
 {
     using System;
@@ -57,9 +57,12 @@ namespace Burn
             Print("Detect");
             Calls.Add(() =>
             {
-                bool installed = File.Exists(StateFilePath) && File.ReadAllText(StateFilePath).Trim() == PackageId;
-                PackageState state = installed ? PackageState.Present : PackageState.Absent;
-                Application.OnDetectBegin(installed, 1);
+                PackageState state;
+                if (!File.Exists(StateFilePath) || !Enum.TryParse(File.ReadAllText(StateFilePath).Trim(), out state))
+                {
+                    state = PackageState.Absent;
+                }
+                Application.OnDetectBegin(state == PackageState.Present, 1);
                 Application.OnDetectPackageBegin(PackageId);
                 Print(string.Format("Detected {0}: {1}", PackageId, state));
                 Application.OnDetectPackageComplete(PackageId, 0, state);
@@ -89,7 +92,7 @@ namespace Burn
                 int status = 0;
                 try
                 {
-                    File.WriteAllText(StateFilePath, PlannedAction == LaunchAction.Install ? PackageId : string.Empty);
+                    File.WriteAllText(StateFilePath, (PlannedAction == LaunchAction.Install ? PackageState.Present : PackageState.Absent).ToString());
                 }
                 catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
                 {

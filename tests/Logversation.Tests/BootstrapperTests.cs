@@ -22,21 +22,42 @@ namespace Logversation.Tests
             startInfo.EnvironmentVariables["LANG"] = language;
             using (Process burn = Process.Start(startInfo))
             {
+                // A bootstrapper that never calls Quit leaves Burn waiting, so it is stopped here.
+                bool exited = burn.WaitForExit(60000);
+                if (!exited)
+                {
+                    burn.Kill();
+                }
                 output = burn.StandardOutput.ReadToEnd();
-                Assert.True(burn.WaitForExit(60000));
+                Assert.True(exited, output);
                 return burn.ExitCode;
             }
         }
 
-        [Fact]
-        public void AbsentPackageIsInstalled()
+        [Theory]
+        [InlineData(null)]
+        [InlineData("Cached")]
+        public void PackageThatIsNotPresentIsInstalled(string state)
         {
             string stateFilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            if (state != null)
+            {
+                File.WriteAllText(stateFilePath, state);
+            }
 
             Assert.Equal(0, RunBurn(stateFilePath, "en_US.UTF-8", out var output));
             Assert.Contains("Planned Install: status 0", output);
             Assert.Contains("SetVariableString TRANSFORMS = \"\"", output);
-            Assert.Equal("LogversationInstaller", File.ReadAllText(stateFilePath));
+            Assert.Equal("Present", File.ReadAllText(stateFilePath));
+        }
+
+        [Fact]
+        public void FailedInstallIsNotReportedAsSuccess()
+        {
+            string stateFilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "state");
+
+            Assert.NotEqual(0, RunBurn(stateFilePath, "en_US.UTF-8", out var output));
+            Assert.Contains("Applied Install: status -", output);
         }
 
         [Fact]
