@@ -256,6 +256,9 @@ namespace Logversation.ViewModels
                     {
                         lock (RecognizerLock)
                         {
+                            // A stop that took the lock first has already ended this start.
+                            if (!IsRunningRecognition)
+                                return;
                             Logger.Info("Begin initializing the real time speech.");
                             RecognitionTask = Recognizer.InitializeStreamingRecognitionSpeechAsync();
                             Logger.Info("End initializing the real time speech.");
@@ -483,12 +486,12 @@ namespace Logversation.ViewModels
                     await Task.Delay(1000);
                     usedTime += 1;
                 }
-                // Reaching the limit triggers the normal stop path, unless a stop has already
-                // cleared CanRecognize.
+                // Reaching the limit triggers the normal stop path on the UI thread, which owns the
+                // log, unless a stop has already cleared CanRecognize.
                 if (CanRecognize)
                 {
                     Logger.Info("Begin stopping the real time speech due to the used time is over.");
-                    OnStoppingRecognition();
+                    await Application.Current.Dispatcher.BeginInvoke(new Action(OnStoppingRecognition));
                 }
                 Logger.Info($"End calculating the used time with " +
                     $"{usedTime} seconds.");
@@ -532,12 +535,15 @@ namespace Logversation.ViewModels
             {
                 Logger.Info("Begin stopping the real time speech.");
                 // CanRecognize is read and cleared together under the lock. Only one caller does
-                // the full shutdown, and the timer loop then ends.
+                // the full shutdown, and the timer loop then ends. A stop before the start task
+                // has taken the lock clears IsRunningRecognition there, so that start is dropped.
                 var canRecognize = false;
                 lock (RecognizerLock)
                 {
                     canRecognize = CanRecognize;
                     CanRecognize = false;
+                    if (!canRecognize)
+                        IsRunningRecognition = false;
                 }
                 if (canRecognize)
                 {
