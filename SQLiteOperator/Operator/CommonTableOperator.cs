@@ -16,14 +16,14 @@ namespace SQLiteOperator.Operator
                 connection.Open();
                 using (SQLiteCommand command = connection.CreateCommand())
                 {
-                    StringBuilder createCommmonTableQueryBuilder = new StringBuilder();
-                    createCommmonTableQueryBuilder.Append("CREATE TABLE common(\n");
-                    createCommmonTableQueryBuilder.Append("id INTEGER NOT NULL DEFAULT 0,\n");
-                    createCommmonTableQueryBuilder.Append("limited_time BLOB,\n");
-                    createCommmonTableQueryBuilder.Append("last_time INTEGER NOT NULL,\n");
-                    createCommmonTableQueryBuilder.Append("PRIMARY KEY(id)\n");
-                    createCommmonTableQueryBuilder.Append(")");
-                    command.CommandText = createCommmonTableQueryBuilder.ToString();
+                    StringBuilder createCommonTableQueryBuilder = new StringBuilder();
+                    createCommonTableQueryBuilder.Append("CREATE TABLE common(\n");
+                    createCommonTableQueryBuilder.Append("id INTEGER NOT NULL DEFAULT 0,\n");
+                    createCommonTableQueryBuilder.Append("limited_time BLOB,\n");
+                    createCommonTableQueryBuilder.Append("last_time INTEGER NOT NULL,\n");
+                    createCommonTableQueryBuilder.Append("PRIMARY KEY(id)\n");
+                    createCommonTableQueryBuilder.Append(")");
+                    command.CommandText = createCommonTableQueryBuilder.ToString();
                     command.ExecuteNonQuery();
                 }
             }

@@ -15,9 +15,7 @@ namespace SQLiteOperator.Operator
                 DataSource = DatabaseInformation.DatabasePath,
             };
 
-            var connection = new SQLiteConnection(stringBuilder.ToString());
-
-            return connection;
+            return new SQLiteConnection(stringBuilder.ToString());
         }
     }
 }
