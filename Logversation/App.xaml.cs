@@ -99,10 +99,10 @@ namespace Logversation
             // Any other process with the same name is taken to be an already running copy.
             foreach (var process in Process.GetProcessesByName(currentProcess.ProcessName))
             {
-                if ((currentProcess.Id != process.Id))
+                if (currentProcess.Id != process.Id)
                 {
                     var windowHandle = process.MainWindowHandle;
-                    SetForegroundWindow(process.MainWindowHandle);
+                    SetForegroundWindow(windowHandle);
                     // OpenIcon is called only when the window is minimized.
                     if (IsIconic(windowHandle))
                     {
