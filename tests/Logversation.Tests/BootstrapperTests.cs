@@ -22,13 +22,15 @@ namespace Logversation.Tests
             startInfo.EnvironmentVariables["LANG"] = language;
             using (Process burn = Process.Start(startInfo))
             {
-                // A bootstrapper that never calls Quit leaves Burn waiting, so it is stopped here.
+                // Read while waiting, so a full pipe can't hold Burn up. A bootstrapper that never
+                // calls Quit leaves Burn waiting, so it is stopped here.
+                var reading = burn.StandardOutput.ReadToEndAsync();
                 bool exited = burn.WaitForExit(60000);
                 if (!exited)
                 {
                     burn.Kill();
                 }
-                output = burn.StandardOutput.ReadToEnd();
+                output = reading.Result;
                 Assert.True(exited, output);
                 return burn.ExitCode;
             }
